@@ -1,0 +1,68 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class POIColorChanger : MonoBehaviour
+{
+    [Header("Materials")]
+    public Material defaultMat;
+    public Material startMat;
+    public Material endMat;
+
+    private Vector3 curStart;
+    private Vector3 curEnd;
+
+    /// <summary>
+    /// A point within one world unit of a selected position counts as that point.
+    /// </summary>
+    private const float maxDist = 1f;
+
+    private void OnEnable()
+    {
+        NavigationManager.OnEndPOISelected += OnEndPOISelectedHandler;
+        NavigationManager.OnStartPOISelected += OnStartPOISelectedHandler;
+    }
+
+    private void OnDisable()
+    {
+        NavigationManager.OnEndPOISelected -= OnEndPOISelectedHandler;
+        NavigationManager.OnStartPOISelected -= OnStartPOISelectedHandler;
+    }
+
+    private void OnStartPOISelectedHandler(Vector3 startPOI)
+    {
+        curStart = startPOI;
+        RefreshMat();
+    }
+
+    private void OnEndPOISelectedHandler(Vector3 endPOI)
+    {
+        curEnd = endPOI;
+        RefreshMat();
+    }
+
+    private void RefreshMat()
+    {
+        // End is checked first, so a point chosen as both start and end shows the end material.
+        if ((curEnd - transform.position).magnitude <= maxDist)
+            GetComponent<Renderer>().material = endMat;
+        else if ((curStart - transform.position).magnitude <= maxDist)
+            GetComponent<Renderer>().material = startMat;
+        else
+            GetComponent<Renderer>().material = defaultMat;
+    }
+
+    private string OwnPOI(Vector3 position)
+    {
+        RaycastHit[] hits = Physics.RaycastAll(new Ray(position, Vector3.forward), 0.1f);
+
+        foreach (RaycastHit curHit in hits)
+        {
+            NeighborBehaviour neihgbor = curHit.collider.GetComponent<NeighborBehaviour>();
+            if (neihgbor != null && neihgbor.type == NeighborBehaviour.PointTypes.POI)
+                return neihgbor.name;
+        }
+
+        return null;
+    }
+}
