@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The scripts share static events and one scene, so each test starts from an empty scene.
+/// </summary>
+public abstract class SceneTest
+{
+    protected SceneTest()
+    {
+        foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(transform => transform.parent == null))
+            Object.Destroy(root.gameObject);
+        Gizmos.drawings.Clear();
+    }
+
+    /// <summary>
+    /// The campus with the editor's buttons pressed and the first frame played.
+    /// </summary>
+    protected static Campus ReadyCampus()
+    {
+        Campus campus = Campus.Build();
+        campus.PressEditorButtons();
+        Engine.PlayFrame();
+        return campus;
+    }
+}
