@@ -200,12 +200,12 @@ public class NavigationManager : MonoBehaviour
             {
                 if (closeList.Contains(curNeighborScript))
                     continue;
-                // Newly discovered node: cost is taken as only the single edge length, not
-                // lightestNeighbor.walkedDistance plus the edge, unlike the relaxation below.
+                // Newly discovered node: cost is lightestNeighbor.walkedDistance plus the edge, as in
+                // the relaxation below.
                 if (!openList.Contains(curNeighborScript))
                 {
                     curNeighborScript.bestParent = lightestNeighbor;
-                    curNeighborScript.walkedDistance = Mathf.RoundToInt 
+                    curNeighborScript.walkedDistance = lightestNeighbor.walkedDistance + Mathf.RoundToInt 
                         ((curNeighborScript.transform.position - lightestNeighbor.transform.position).magnitude * factor);
                     curNeighborScript.weightedValue = curNeighborScript.walkedDistance + curNeighborScript.heuristicDistance;
                     openList.Add(curNeighborScript);

@@ -127,7 +127,7 @@ public class NeighborBehaviour : MonoBehaviour
                     }
 
                     if (currentScript.AddAsNeighbor(this))
-                        neighbors.Add(currentScript);
+                        AddAsNeighbor(currentScript);
                     else
                         BlockNeighbor(currentScript, currentScript.poiName + " had me blocked.");
                 }

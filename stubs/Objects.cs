@@ -20,6 +20,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The name and the type, so that a failing check names the object.
+        /// </summary>
+        public override string ToString()
+        {
+            return name + " (" + GetType().Name + ")";
+        }
+
+        /// <summary>
         /// Copies a GameObject with its components and child objects; the copy gets Awake and OnEnable.
         /// </summary>
         public static GameObject Instantiate(GameObject original, Transform parent = null)

@@ -31,6 +31,7 @@ public class GraphTests : SceneTest
         Assert.Equal("The way is blocked by obstacle Hall.", points["P2"].GetReason(points["P1"]));
         Assert.Contains(points["P1"], desk.neighbors);
         Assert.Contains(desk, points["P1"].neighbors);
+        Assert.All(points.Values, point => Assert.Equal(point.neighbors.Distinct(), point.neighbors));
 
         points["P1"].SendToBlackList(points["P3"]);
         campus.navigation.ScanAllNeighbors();

@@ -70,6 +70,26 @@ public class NavigationTests : SceneTest
     }
 
     [Fact]
+    public void NavigateTakesTheShortestRouteWhenALongerOneIsOpenedFirst()
+    {
+        Campus campus = new Campus();
+        foreach ((string poiName, float x, float y) in new[] { ("S", 0f, 0f), ("E", 10f, 0f) })
+            campus.AddPoint(poiName, "POI: Test", new Vector3(x, y, 0), NeighborBehaviour.PointTypes.POI);
+        foreach ((string poiName, float x, float y) in new[] { ("P", 5f, 5f), ("C1", 3f, -3f), ("C2", 3f, -6f), ("C3", 7f, -6f), ("C4", 7f, -3f) })
+            campus.AddPoint(poiName, "Path:Test", new Vector3(x, y, 0), NeighborBehaviour.PointTypes.Path);
+        campus.navigation.DeleteAllNeighbors();
+        foreach (string[] ends in new[] { "S-P", "P-E", "S-C1", "C1-C2", "C2-C3", "C3-C4", "C4-E" }.Select(edge => edge.Split('-')))
+        {
+            campus.points[ends[0]].AddAsNeighbor(campus.points[ends[1]]);
+            campus.points[ends[1]].AddAsNeighbor(campus.points[ends[0]]);
+        }
+        Engine.PlayFrame();
+        campus.Pick("S", "E");
+
+        Assert.Equal(new[] { "S", "P", "E" }, campus.Route());
+    }
+
+    [Fact]
     public void NameTagsFollowTheirPointsEachFrame()
     {
         Campus campus = ReadyCampus();
