@@ -13,7 +13,6 @@ public abstract class SceneTest
     {
         foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(transform => transform.parent == null))
             Object.Destroy(root.gameObject);
-        Gizmos.drawings.Clear();
     }
 
     /// <summary>
