@@ -182,11 +182,10 @@ namespace UnityEngine
 
         private void Broadcast(string message)
         {
-            foreach (Component component in components.ToArray())
+            List<Component> reached = new List<Component>();
+            Collect(reached);
+            foreach (Component component in reached)
                 component.Send(message);
-            foreach (Transform child in transform.children.ToArray())
-                if (child.gameObject.activeSelf)
-                    child.gameObject.Broadcast(message);
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -218,9 +217,6 @@ namespace UnityEngine
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        /// <summary>
-        /// Its own components first, then each active child's in order.
-        /// </summary>
         public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
@@ -229,6 +225,9 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>
+        /// Its own components first, then each active child's in order.
+        /// </summary>
         private void Collect<T>(List<T> found)
         {
             found.AddRange(components.OfType<T>());

@@ -6,13 +6,6 @@ using Xunit;
 
 public class GraphTests : SceneTest
 {
-    private static Campus ScannedCampus()
-    {
-        Campus campus = Campus.Build();
-        campus.PressEditorButtons();
-        return campus;
-    }
-
     [Fact]
     public void ScanLinksPathsBothWaysAndBlocksWithReasons()
     {

@@ -16,12 +16,21 @@ public abstract class SceneTest
     }
 
     /// <summary>
-    /// The campus with the editor's buttons pressed and the first frame played.
+    /// The campus with the editor's buttons pressed.
     /// </summary>
-    protected static Campus ReadyCampus()
+    protected static Campus ScannedCampus()
     {
         Campus campus = Campus.Build();
         campus.PressEditorButtons();
+        return campus;
+    }
+
+    /// <summary>
+    /// The scanned campus with the first frame played.
+    /// </summary>
+    protected static Campus ReadyCampus()
+    {
+        Campus campus = ScannedCampus();
         Engine.PlayFrame();
         return campus;
     }
