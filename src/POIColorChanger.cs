@@ -9,8 +9,9 @@ public class POIColorChanger : MonoBehaviour
     public Material startMat;
     public Material endMat;
 
-    private Vector3 curStart;
-    private Vector3 curEnd;
+    // Far away until selected, so no point counts as an unselected start or end.
+    private Vector3 curStart = Vector3.positiveInfinity;
+    private Vector3 curEnd = Vector3.positiveInfinity;
 
     /// <summary>
     /// A point within one world unit of a selected position counts as that point.

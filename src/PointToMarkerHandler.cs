@@ -72,6 +72,14 @@ public class PointToMarkerHandler : MonoBehaviour, ITrackableEventHandler
     }
     protected virtual void OnTrackingLost()
     {
+        // The hint shows only once no target in the scene is detected or tracked any more.
+        foreach (TrackableBehaviour tb in GameObject.FindObjectsOfType<TrackableBehaviour>())
+        {
+            if (tb.CurrentStatus == TrackableBehaviour.Status.DETECTED ||
+                tb.CurrentStatus == TrackableBehaviour.Status.TRACKED ||
+                tb.CurrentStatus == TrackableBehaviour.Status.EXTENDED_TRACKED)
+                return;
+        }
         pointToMarkerGO.SetActive(true);
     }
 }

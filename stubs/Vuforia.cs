@@ -17,6 +17,8 @@ namespace Vuforia
         private Status status;
         private readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
+        public Status CurrentStatus { get { return status; } }
+
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
             handlers.Add(handler);

@@ -86,6 +86,7 @@ public class AppStateTests : SceneTest
     public void MarkerHintHidesWhileATargetIsDetectedOrTracked()
     {
         TrackableBehaviour target = new GameObject("Target").AddComponent<TrackableBehaviour>();
+        TrackableBehaviour other = new GameObject("Other").AddComponent<TrackableBehaviour>();
         PointToMarkerHandler hint = new GameObject("Hint").AddComponent<PointToMarkerHandler>();
         hint.pointToMarkerGO = new GameObject("Arrow");
         hint.pointToMarkerGO.transform.parent = hint.transform;
@@ -99,6 +100,10 @@ public class AppStateTests : SceneTest
             target.ChangeStatus(status);
             Assert.Equal(shown, hint.pointToMarkerGO.activeSelf);
         }
+
+        target.ChangeStatus(TrackableBehaviour.Status.TRACKED);
+        other.ChangeStatus(TrackableBehaviour.Status.NOT_FOUND);
+        Assert.False(hint.pointToMarkerGO.activeSelf);
     }
 
     [Fact]
