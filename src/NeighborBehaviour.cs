@@ -153,18 +153,18 @@ public class NeighborBehaviour : MonoBehaviour
         // obstacle can still connect out of it.
         Collider ownObstacle = OwnObstacle(source);
 
-        bool isHired;
+        bool isBlocked;
         string curObstacleName;
         // Casts only the segment length, so obstacles beyond the destination do not count.
         RaycastHit[] hits = Physics.RaycastAll(new Ray(source, direction), direction.magnitude);
 
-        isHired = false;
+        isBlocked = false;
         curObstacleName = "";
         foreach (RaycastHit curHit in hits)
         {
             if (curHit.collider.tag == "Obstacle" && curHit.collider != ownObstacle)
             {
-                isHired = true;
+                isBlocked = true;
                 // With several obstacles hit, the last one in the hit array is reported.
                 curObstacleName = curHit.collider.name;
             }
@@ -172,7 +172,7 @@ public class NeighborBehaviour : MonoBehaviour
 
         obstacleName = curObstacleName;
 
-        return isHired;
+        return isBlocked;
     }
 
     private Collider OwnObstacle(Vector3 position)
@@ -307,19 +307,19 @@ public class NeighborBehaviour : MonoBehaviour
             blocked.Remove(neighborToBlackList);
     }
 
-    public void RemoveFromBlackList(NeighborBehaviour neighborToBlackList)
+    public void RemoveFromBlackList(NeighborBehaviour neighborToRemove)
     {
-        if (!blackList.Contains(neighborToBlackList))
+        if (!blackList.Contains(neighborToRemove))
             return;
 
-        blackList.Remove(neighborToBlackList);
-        if (!neighbors.Contains(neighborToBlackList))
-            neighbors.Add(neighborToBlackList);
+        blackList.Remove(neighborToRemove);
+        if (!neighbors.Contains(neighborToRemove))
+            neighbors.Add(neighborToRemove);
     }
 
-    public string GetReason(NeighborBehaviour neighborName)
+    public string GetReason(NeighborBehaviour neighbor)
     {
         // Throws KeyNotFoundException for a neighbor that was never blocked with a reason.
-        return blockReasons[neighborName];
+        return blockReasons[neighbor];
     }
 }

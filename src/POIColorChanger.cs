@@ -59,9 +59,9 @@ public class POIColorChanger : MonoBehaviour
 
         foreach (RaycastHit curHit in hits)
         {
-            NeighborBehaviour neihgbor = curHit.collider.GetComponent<NeighborBehaviour>();
-            if (neihgbor != null && neihgbor.type == NeighborBehaviour.PointTypes.POI)
-                return neihgbor.name;
+            NeighborBehaviour neighbor = curHit.collider.GetComponent<NeighborBehaviour>();
+            if (neighbor != null && neighbor.type == NeighborBehaviour.PointTypes.POI)
+                return neighbor.name;
         }
 
         return null;
