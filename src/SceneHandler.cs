@@ -79,8 +79,6 @@ public class SceneHandler : MonoBehaviour
     {
         ShowLoading();
 
-        Scene curScene = SceneManager.GetActiveScene();
-        
         AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
         while (!async.isDone)
             yield return null;
