@@ -117,7 +117,7 @@ public class NavigationManager : MonoBehaviour
         poiNames = new List<string>();
         catPOIList = new Dictionary<string, List<string>>();
 
-        // Includes inactive-excluded children only; points under this object are the whole graph.
+        // Active children only; the points under this object are the whole graph.
         NeighborBehaviour[] allPoiScripts = GetComponentsInChildren<NeighborBehaviour>();
 
         foreach (NeighborBehaviour curPoI in allPoiScripts)

@@ -59,7 +59,7 @@ public class PointToMarkerHandler : MonoBehaviour, ITrackableEventHandler
         else
         {
             // For combo of previousStatus=UNKNOWN + newStatus=UNKNOWN|NOT_FOUND
-            // Vufuria is starting, but tracking has not been lost or found yet
+            // Vuforia is starting, but tracking has not been lost or found yet
             // Call OnTrackingLost() to hide the AR content until the trackable has been found
             OnTrackingLost();
         }
